@@ -14,14 +14,6 @@ namespace Zallanex.Electric.Unity.Tests
         private readonly IUnityGenericFdtContainerFactory generic = new UnityFdtContainerFactory();
         private readonly RecordingSink sink = new RecordingSink();
 
-        internal static ScanResult LoadBusDevices()
-        {
-            DTMDeviceTypeInfo commDtm = new DTMDeviceTypeInfo { SupportedProtocols = new[] { new BusProtocolInfo { FdtUUID = ScanFileTests.Category } } };
-            string error = null;
-            IUnityGenericFdtContainerFactory generic = new UnityFdtContainerFactory();
-            return (ScanResult)generic.CreateScanResultObjectFromXmlFile(ScanFileTests.Data("scanident.xml"), ScanFileTests.Data("schema"), commDtm, ref error);
-        }
-
         [Fact]
         public void CreateMethodsReturnRuntimeObjectsWithTheGivenValues()
         {
@@ -58,7 +50,7 @@ namespace Zallanex.Electric.Unity.Tests
         [Fact]
         public void ScanHandsTheProxyResultToTheHandlers()
         {
-            ScanResult busDevices = LoadBusDevices();
+            ScanResult busDevices = ScanFileTests.Load("scanident.xml", "schema", ScanFileTests.Category, out string error);
             CommChannelProxy proxy = new CommChannelProxy("comm-dtm", busDevices);
             RecordingSink progress = new RecordingSink();
 

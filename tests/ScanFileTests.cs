@@ -10,12 +10,11 @@ namespace Zallanex.Electric.Unity.Tests
     {
         internal const string Category = "3F0A9C1E-5B7D-4E2A-9C41-8D2E6B1F0A77";
 
-        private readonly IUnityGenericFdtContainerFactory generic = new UnityFdtContainerFactory();
+        private static string Data(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name);
 
-        internal static string Data(string name) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name);
-
-        private ScanResult Load(string file, string schemaFolder, string category, out string error)
+        internal static ScanResult Load(string file, string schemaFolder, string category, out string error)
         {
+            IUnityGenericFdtContainerFactory generic = new UnityFdtContainerFactory();
             DTMDeviceTypeInfo commDtm = new DTMDeviceTypeInfo { SupportedProtocols = new[] { new BusProtocolInfo { FdtUUID = category } } };
             error = null;
             return (ScanResult)generic.CreateScanResultObjectFromXmlFile(Data(file), Data(schemaFolder), commDtm, ref error);

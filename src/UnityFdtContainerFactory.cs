@@ -740,23 +740,30 @@ namespace Zallanex.Electric.Unity
                 string xmlFileName = System.IO.Path.GetFileNameWithoutExtension(strFullFileName);
                 string xmlFileExtension = System.IO.Path.GetExtension(strFullFileName);
                 
-                //create temp file name destination to apply transformation (xml file name with _xsl postfix)
-                string strTransFormed = xmlFileName + "_xsl" + xmlFileExtension;
-
+                //create temp file name destination to apply transformation (xml file name with _xsl postfix),
+                //unique in the temp folder and removed once it has been read
+                string strTransFormed = System.IO.Path.Combine(System.IO.Path.GetTempPath(), xmlFileName + "_xsl_" + Guid.NewGuid().ToString("N") + xmlFileExtension);
 
                 XslTransform xslt = new XslTransform();
                 xslt.Load(strXslFilePath);
-                xslt.Transform(strFullFileName, strTransFormed);
-                if (!File.Exists(strTransFormed))
+                try
                 {
-                    strErrorMsg = string.Format("{0} : File not create. Impossible to apply xsl transformation.\nImpossible to simulate the Field bus discovery", strTransFormed);
-                    return null;
-                }
+                    xslt.Transform(strFullFileName, strTransFormed);
+                    if (!File.Exists(strTransFormed))
+                    {
+                        strErrorMsg = string.Format("{0} : File not create. Impossible to apply xsl transformation.\nImpossible to simulate the Field bus discovery", strTransFormed);
+                        return null;
+                    }
 
-                // The transformed file is read again from disk. The stylesheet must produce a
-                // document whose first root child is "scanident:ScanIdentifications", or the next
-                // step rejects it.
-                return this.CreateScanResultObjectFromScanIdentXmlFile(strTransFormed, dtmDeviceTypeInfo, ref strErrorMsg);
+                    // The transformed file is read again from disk. The stylesheet must produce a
+                    // document whose first root child is "scanident:ScanIdentifications", or the next
+                    // step rejects it.
+                    return this.CreateScanResultObjectFromScanIdentXmlFile(strTransFormed, dtmDeviceTypeInfo, ref strErrorMsg);
+                }
+                finally
+                {
+                    File.Delete(strTransFormed);
+                }
             }
             catch (Exception e)
             {

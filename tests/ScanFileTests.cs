@@ -38,6 +38,8 @@ namespace Zallanex.Electric.Unity.Tests
             ScanResult result = Load("scanresponse.xml", "schema", Category, out string error);
 
             Assert.Equal(Devices(Load("scanident.xml", "schema", Category, out error)), Devices(result));
+            Assert.Empty(Directory.GetFiles(Environment.CurrentDirectory, "scanresponse_xsl*"));
+            Assert.Empty(Directory.GetFiles(Path.GetTempPath(), "scanresponse_xsl*"));
         }
 
         [Theory]

@@ -610,6 +610,7 @@ namespace Zallanex.Electric.Unity
         /// <summary>
         /// Returns 1 when the reference is newer, -1 when it is older and 0 when the two are equal.
         /// Both '.' and ',' separate parts, and empty parts are dropped, so "1..2" reads as 1.2.
+        /// A version that cannot be read, or a null argument, throws instead of returning a result.
         /// </summary>
         int IUnityGenericFdtContainerFactory.CompareFdtVersion(string sFdtVersionRef, string sFdtVersionToCompare)
         {
@@ -628,7 +629,7 @@ namespace Zallanex.Electric.Unity
                 {
                     // Only the first run of digits in each part is kept, so "2a" gives 2 and "rc3"
                     // gives 3. A part with no digits yields an empty match, Convert.ToInt32 throws
-                    // on it, and the catch below reports the versions as equal. A string with more
+                    // on it, and the catch below passes that on to the caller. A string with more
                     // than four parts overflows the four-slot arrays and also ends in the catch.
                     iVersionRef[i] = Convert.ToInt32(regularVersion.Match(outStringRef[i]).Value);
                 }
@@ -654,11 +655,11 @@ namespace Zallanex.Electric.Unity
                         iResultToReturn = -1;
                 }
             }
-            catch(Exception e)
+            catch(Exception)
             {
-                // Any failure here, a null argument included, returns 0, the same as "equal".
-                // Callers cannot tell a parse failure from a real match.
-                iResultToReturn = 0;
+                // Any failure here, a null argument included, reaches the caller, so that it is
+                // never taken for "equal".
+                throw;
             }
 
             return iResultToReturn;

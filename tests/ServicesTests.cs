@@ -11,7 +11,6 @@ namespace Zallanex.Electric.Unity.Tests
         [InlineData("1.2", "1.10", -1)]
         [InlineData("1.2.0.0", "1.2", 0)]
         [InlineData("1..2", "1.2", 0)]
-        [InlineData("1.2", "1.b", 0)]
         public void CompareFdtVersionOrdersVersionsByNumber(string reference, string other, int expected)
         {
             IUnityGenericFdtContainerFactory generic = new UnityFdtContainerFactory();

@@ -789,8 +789,7 @@ namespace Zallanex.Electric.Unity
                     return null;
                 }
 
-                OEMFDTContainer.Runtime.DTMDeviceTypeInfo objDTMDeviceTypeInfoTmp = objDTMDeviceTypeInfo as OEMFDTContainer.Runtime.DTMDeviceTypeInfo;
-                if (objDTMDeviceTypeInfoTmp == null)
+                if (objDTMDeviceTypeInfo == null)
                 {
                     strErrorMsg = string.Format("objDTMDeviceTypeInfo parameter is not valid.\nImpossible to simulate the Field bus discovery", strFullFileName);
                     return null;
@@ -858,7 +857,7 @@ namespace Zallanex.Electric.Unity
                 }
 
                 // Get supported Protocols by the communication Dtm
-                OEMFDTContainer.Runtime.BusProtocolInfo[] Protocols = objDTMDeviceTypeInfoTmp.SupportedProtocols as OEMFDTContainer.Runtime.BusProtocolInfo[];
+                OEMFDTContainer.Runtime.BusProtocolInfo[] Protocols = objDTMDeviceTypeInfo.SupportedProtocols as OEMFDTContainer.Runtime.BusProtocolInfo[];
                 if (Protocols == null)
                 {
                     strErrorMsg = string.Format("{0} Protocol not supported by the communication Dtm.\nImpossible to simulate the Field bus discovery", xmlScanIdentNode.Name);
@@ -870,7 +869,7 @@ namespace Zallanex.Electric.Unity
                     return null;
                 }
 
-                //check if bus category is supported by shannel dtm (step 0)
+                //check if bus category is supported by channel dtm
                 bool bIsSupported = false;
                 foreach (OEMFDTContainer.Runtime.BusProtocolInfo protocol in Protocols)
                 {
